@@ -556,8 +556,9 @@ public class AnimalManager : MonoBehaviour
                 GetSelectAnimalInfo(i).DeleteAnimalUI();
 
                 // The info button is not a child of the animal, so it has to be destroyed
-                // separately.
-                Destroy(GetSelectAnimalInfo(i).m_pInfoIcon.gameObject);
+                // separately. Only a bought animal has one.
+                if (null != GetSelectAnimalInfo(i).m_pInfoIcon)
+                    Destroy(GetSelectAnimalInfo(i).m_pInfoIcon.gameObject);
                 Destroy(GetSelectAnimalInfo(i).gameObject);
 
                 // Removal happens last, while index i is still valid for the lookups above.
