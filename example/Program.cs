@@ -102,6 +102,17 @@ public static class Program
             foreach (AnimalInfo p in AnimalManager.instance.GetAnimalData())
                 s += " " + p.name + " " + p.m_eNowType + " " + p.m_eNowStep + " " + p.m_eNowState + ";";
         }
+        // What the open windows show.
+        foreach (ShopContent p in Rows<ShopContent>(PlayScene.instance.m_goShopWindow.GetComponent<ShopList>().m_ugdContent))
+            s += " | " + p.name + " " + p.m_ulbName.text + " " + p.m_ulbCoinPrice.text;
+        foreach (UpgradeContent p in Rows<UpgradeContent>(PlayScene.instance.m_goUpgradeWindow.GetComponent<UpgradeWindow>().m_ugdContent))
+            s += " | " + p.name + " " + p.m_ulTitle.text + " " + p.m_ulLevel.text + " " + (p.m_ulPrice.gameObject.activeSelf ? p.m_ulPrice.text : "FULL");
         return s;
+    }
+
+    static T[] Rows<T>(UIGrid pGrid)
+    {
+        return Enumerable.Range(0, pGrid.transform.childCount).Select(i => pGrid.transform.GetChild(i).gameObject)
+            .Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).ToArray();
     }
 }
