@@ -276,12 +276,6 @@ namespace UnityEngine
 				p.m_lpChild.Add(this);
 		}
 
-		internal void ResetChildren()
-		{
-			m_pParent = null;
-			m_lpChild = new List<Transform>();
-		}
-
 		public int childCount { get { return m_lpChild.Count; } }
 
 		public Transform GetChild(int index)
