@@ -373,9 +373,6 @@ public class AnimalManager : MonoBehaviour
             return;
         }
 
-        // Coins are taken before creation. If a later null check returns, the price stays paid.
-        PlayerManager.instance.SetPoint(-m_nBuyAnimalPrice);
-
         // The new animal's index is the count before Add, so nAniamalCount always points at the
         // appended entry.
         int nAniamalCount = m_lpAnimal.Count;
@@ -393,9 +390,9 @@ public class AnimalManager : MonoBehaviour
 
         m_nAddCount = m_nAddCount + 1;
 
-        // For example, a 5th animal with m_nAddCount = 2 is named "AnimalInfo42Add". The "Add"
+        // For example, a 5th animal with m_nAddCount = 2 is named "AnimalInfo4_2Add". The "Add"
         // suffix keeps it from matching names made at start-up.
-        m_lpAnimal[nAniamalCount].name = "AnimalInfo" + nAniamalCount + m_nAddCount + "Add";
+        m_lpAnimal[nAniamalCount].name = "AnimalInfo" + nAniamalCount + "_" + m_nAddCount + "Add";
         m_lpAnimal[nAniamalCount].transform.parent = m_goThis.transform;
         m_lpAnimal[nAniamalCount].transform.localPosition = Vector3.zero;
 
@@ -440,9 +437,14 @@ public class AnimalManager : MonoBehaviour
         if (null == m_lpAnimal[nAniamalCount].m_goChild)
         {
             Debug.Log("m_pAnimalTest.m_goChild : Null");
+            // A breed with no model for this stage is not bought: the holder goes and no coins are taken.
+            Destroy(m_lpAnimal[nAniamalCount].gameObject);
+            m_lpAnimal.RemoveAt(nAniamalCount);
             return;
         }
 
+        // Coins are taken once the animal has its model.
+        PlayerManager.instance.SetPoint(-m_nBuyAnimalPrice);
 
         //이름설정
         m_lpAnimal[nAniamalCount].m_goChild.name = m_lpAnimal[nAniamalCount].GetNowType().ToString();
@@ -653,6 +655,8 @@ public class AnimalManager : MonoBehaviour
                             //동물 제거
                             GetSelectAnimalInfo(m_lpAnimal.Count - 1).DeleteAnimalUI();
 
+                            // Its info button, made by AddAnimal beside it, goes with it.
+                            Destroy(GetSelectAnimalInfo(m_lpAnimal.Count - 1).m_pInfoIcon.gameObject);
                             Destroy(GetSelectAnimalInfo(m_lpAnimal.Count - 1).gameObject);
                             m_lpAnimal.Remove(GetSelectAnimalInfo(m_lpAnimal.Count - 1));
                         }

@@ -129,20 +129,20 @@ public class ShopContent : MonoBehaviour
     if(false == bFalg)
 	  {
 		  m_fUpYPos = transform.position.y;
-      // The shop closes on every release of a buyable row, including when the player cannot afford
-      // it.
-      PlayScene.instance.SetShopActive(false);
-		  if(PlayerManager.instance.m_nPlayerPoint < m_nBuyPrice)
-		  {
-			  PopupManager.instance.SetPopupType(PopupManager.POPUPTYPE.COINCHECK);
-			  //실패
-			  return ;
-		  }
-
 		  // Only an exact tap buys. Any vertical movement between press and release, such as
-		  // scrolling the list, cancels the purchase.
+		  // scrolling the list, cancels the purchase and leaves the shop open.
 		  if(m_fDownYPos == m_fUpYPos)
 		  {
+        // The shop closes on every tap of a buyable row, including when the player cannot afford
+        // it.
+        PlayScene.instance.SetShopActive(false);
+			  if(PlayerManager.instance.m_nPlayerPoint < m_nBuyPrice)
+			  {
+				  PopupManager.instance.SetPopupType(PopupManager.POPUPTYPE.COINCHECK);
+				  //실패
+				  return ;
+			  }
+
 			  AnimalManager.instance.m_nBuyAnimalPrice = m_nBuyPrice;
 			  AnimalManager.instance.AddAnimal(m_eAnimalType);
 			  if(null != m_pDispose)

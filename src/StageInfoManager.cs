@@ -88,9 +88,12 @@ public class StageInfoManager : MonoBehaviour
   // Use this for initialization
   void Start () 
   {
-	  // A copy that survives from an earlier scene wins, and this duplicate is removed.
+	  // A copy that survives from an earlier scene wins, and this duplicate is removed. The survivor
+	  // takes this scene's stage and loads its animals, since this copy's retries go with it.
 	  if (_instance == true) 
 	  { 
+		  _instance.m_eStageLevelType = m_eStageLevelType;
+		  _instance.LoadStageAnimalInfo();
 		  DestroyImmediate(gameObject) ; 
 		  return; 
 	  } 

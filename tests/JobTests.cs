@@ -29,6 +29,21 @@ public class JobTests : SceneTest
     }
 
     [Fact]
+    public void Job01_ASecondStageAfterTheFirstLoadsAndSavesAsItself()
+    {
+        Start();
+        Start("PlayStage2");
+
+        Assert.Equal(StageInfoManager.STAGELEVEL.STAGELEVEL2, StageInfoManager.instance.m_eStageLevelType);
+        Assert.Equal(3, Herd.Count);
+        Assert.Equal("Animal/Stage2/Step2_1", ModelOf(Herd[0]));
+        Assert.True(PlayScene.instance.m_bInitLoadCheck);
+        Application.Quit();
+        Assert.Equal(3, PlayerPrefs.GetInt("STAGELEVEL2AnimalCount"));
+        Assert.False(PlayerPrefs.HasKey("STAGELEVEL1AnimalCount"));
+    }
+
+    [Fact]
     public void Job02_QuitSavesTheHerdAndTheNextStartRestoresIt()
     {
         Start();
@@ -94,17 +109,32 @@ public class JobTests : SceneTest
         Assert.False(PlayScene.instance.m_goShopWindow.activeSelf);
         Assert.False(MainGUI.instance.m_goStoreList.activeSelf);
         AnimalInfo p = Herd[3];
-        Assert.Equal("AnimalInfo31Add", p.name);
+        Assert.Equal("AnimalInfo3_1Add", p.name);
         Assert.Equal(ANIMALTYPE.TYPE1, p.m_eNowType);
         Assert.Equal(ANIMALSTEP.STEP2, p.m_eNowStep);
         Assert.Equal("Animal/Stage1/Step2_1", ModelOf(p));
         Assert.True(p.m_pDisposeUI);
-        Assert.Equal("AnimalInfo31Add", p.m_pInfoIcon.name);
+        Assert.Equal("AnimalInfo3_1Add", p.m_pInfoIcon.name);
         Assert.False(p.m_pInfoIcon.gameObject.activeSelf);
         Transform tEffect = p.m_goChild.transform.FindChild("AnimalArrangement(Clone)");
         Assert.True(tEffect);
         FarmScene.Run(3);
         Assert.False(tEffect);
+
+        // A breed with no model for the stage is not bought.
+        AnimalManager.instance.AddAnimal(ANIMALTYPE.TYPE6);
+        Assert.Equal(800, PlayerManager.instance.m_nPlayerPoint);
+        Assert.Equal(4, Herd.Count);
+
+        // A press moved before release buys nothing and leaves the shop open.
+        Tap("ShopButton");
+        GameObject goRow = GameObject.Find("001");
+        goRow.SendMessage("OnPress", true);
+        goRow.transform.localPosition += new Vector3(0, 10, 0);
+        goRow.SendMessage("OnPress", false);
+        Assert.True(PlayScene.instance.m_goShopWindow.activeSelf);
+        Assert.Equal(800, PlayerManager.instance.m_nPlayerPoint);
+        Assert.Equal(4, Herd.Count);
     }
 
     [Fact]
@@ -138,13 +168,13 @@ public class JobTests : SceneTest
         AnimalManager.instance.SellDeleteAnimal("AnimalInfo1", 50);
         Assert.Equal(850, PlayerManager.instance.m_nPlayerPoint);
         Assert.True(GameObject.Find("AnimalSell(Clone)"));
-        AnimalManager.instance.SellDeleteAnimal("AnimalInfo31Add", 70);
+        AnimalManager.instance.SellDeleteAnimal("AnimalInfo3_1Add", 70);
         AnimalManager.instance.SellDeleteAnimal("Nobody", 70);
         FarmScene.Run(FarmScene.FRAME);
 
         Assert.Equal(920, PlayerManager.instance.m_nPlayerPoint);
         Assert.Equal(new[] { "AnimalInfo0", "AnimalInfo2" }, Herd.Select(p => p.name));
-        Assert.False(GameObject.Find("AnimalInfo31Add"));
+        Assert.False(GameObject.Find("AnimalInfo3_1Add"));
     }
 
     [Fact]
@@ -157,7 +187,7 @@ public class JobTests : SceneTest
 
         AnimalManager.instance.SetAnimalUI(true);
         Assert.True(p.m_pInfoIcon.gameObject.activeSelf);
-        Tap("AnimalInfo31Add");
+        Tap("AnimalInfo3_1Add");
         Assert.True(p.m_pAnimalPopupUI);
         Tap("Close");
         Assert.False(p.m_pAnimalPopupUI);
