@@ -173,17 +173,19 @@ public class Soundmanager : MonoBehaviour
   //---------------------------- EFFECT Sound ------------------------
   public void EffectSoundPlay(EFFECTSOUND eSound)
   {
+    float fVolume;
     if(EFFECTSOUND.COINUP == eSound)
     {
-      // The coin sound plays at 5% volume. Every other effect resets the volume to full.
-      m_pEffectSound.volume = 0.05f ;
+      // The coin sound plays at 5% volume, every other effect at full. The scale is the shot's
+      // own, so a coin sound still playing on the source keeps its volume.
+      fVolume = 0.05f ;
     }
     else
     {
-      m_pEffectSound.volume = 1.0f ;
+      fVolume = 1.0f ;
     }
 
-    m_pEffectSound.PlayOneShot(m_pEffectSoundClip[(int)eSound]);
+    m_pEffectSound.PlayOneShot(m_pEffectSoundClip[(int)eSound], fVolume);
   }
 
   public void AttackSoundPlay(ATTACKSOUND eSound)

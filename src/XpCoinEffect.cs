@@ -47,7 +47,10 @@ public class XpCoinEffect : MonoBehaviour {
 	/// </summary>
 	void Start() {
 		if(_instance)
+		{
 			DestroyImmediate(this.gameObject);
+			return;
+		}
 		else
 			_instance = this;
 		

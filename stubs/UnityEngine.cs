@@ -312,10 +312,10 @@ namespace UnityEngine
 	{
 		public float volume = 1.0f;
 
-		public void PlayOneShot(AudioClip clip)
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1.0f)
 		{
 			if(enabled && gameObject.activeInHierarchy)
-				Debug.Log("AudioSource " + name + " plays " + clip.name + " at volume " + volume.ToString(CultureInfo.InvariantCulture));
+				Debug.Log("AudioSource " + name + " plays " + clip.name + " at volume " + (volume * volumeScale).ToString(CultureInfo.InvariantCulture));
 		}
 	}
 
