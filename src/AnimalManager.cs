@@ -648,17 +648,17 @@ public class AnimalManager : MonoBehaviour
                 {
                     if (m_lpAnimal[i].m_pDisposeUI != null)
                     {
-                        // When DeleteDisposeUI returns true, the removed animal is the last one in
-                        // the list (the one AddAnimal just appended), not entry i.
+                        // When DeleteDisposeUI returns true, the removed animal is entry i, the
+                        // one whose placement UI this was.
                         if (m_lpAnimal[i].DeleteDisposeUI(eType))
                         {
                             //동물 제거
-                            GetSelectAnimalInfo(m_lpAnimal.Count - 1).DeleteAnimalUI();
+                            GetSelectAnimalInfo(i).DeleteAnimalUI();
 
                             // Its info button, made by AddAnimal beside it, goes with it.
-                            Destroy(GetSelectAnimalInfo(m_lpAnimal.Count - 1).m_pInfoIcon.gameObject);
-                            Destroy(GetSelectAnimalInfo(m_lpAnimal.Count - 1).gameObject);
-                            m_lpAnimal.Remove(GetSelectAnimalInfo(m_lpAnimal.Count - 1));
+                            Destroy(GetSelectAnimalInfo(i).m_pInfoIcon.gameObject);
+                            Destroy(GetSelectAnimalInfo(i).gameObject);
+                            m_lpAnimal.Remove(GetSelectAnimalInfo(i));
                         }
 
                         // Only the first animal with an open placement UI is handled per call.

@@ -156,6 +156,13 @@ public class JobTests : SceneTest
         Tap("CANCEL");
         Assert.Equal(4, Herd.Count);
         Assert.False(AnimalManager.instance.GetDisposeModeCheck());
+
+        // With two waiting, a cancel removes the animal whose placement it closed.
+        Buy("001");
+        Buy("001");
+        Tap("CANCEL");
+        Assert.Equal("AnimalInfo5_4Add", Herd.Last().name);
+        Assert.True(Herd.Last().m_pDisposeUI);
     }
 
     [Fact]
