@@ -437,7 +437,8 @@ public class AnimalManager : MonoBehaviour
         if (null == m_lpAnimal[nAniamalCount].m_goChild)
         {
             Debug.Log("m_pAnimalTest.m_goChild : Null");
-            // A breed with no model for this stage is not bought: the holder goes and no coins are taken.
+            // A breed with no model for this stage is not bought: the holder goes and no coins
+            // are taken.
             Destroy(m_lpAnimal[nAniamalCount].gameObject);
             m_lpAnimal.RemoveAt(nAniamalCount);
             return;
