@@ -145,7 +145,7 @@ public class AnimalManager : MonoBehaviour
                 }
 
                 // Names are "AnimalInfo" plus the index. SellDeleteAnimal and
-                // AnimalInfoBuutonClick find animals by this name.
+                // AnimalInfoButtonClick find animals by this name.
                 m_lpAnimal[i].name = "AnimalInfo" + i;
                 m_lpAnimal[i].transform.parent = m_goThis.transform;
                 m_lpAnimal[i].transform.localPosition = Vector3.zero;
@@ -185,15 +185,15 @@ public class AnimalManager : MonoBehaviour
                 m_lpAnimal[i].m_goChild.transform.localPosition = new Vector3(UnityEngine.Random.Range(m_fInitAnimalPosXMin, m_fInitAnimalPosXMax), 0, UnityEngine.Random.Range(m_fInitAnimalPosZMin, m_fInitAnimalPosZMax));
 
                 //rotation설정
-                float fRoatation = UnityEngine.Random.Range(0f, 360f);
+                float fRotation = UnityEngine.Random.Range(0f, 360f);
 
-                m_lpAnimal[i].m_goChild.transform.localEulerAngles = new Vector3(0,fRoatation,0);
+                m_lpAnimal[i].m_goChild.transform.localEulerAngles = new Vector3(0,fRotation,0);
 
                 //생성시간
                 m_lpAnimal[i].m_dCreateDate = System.DateTime.Now;
 
                 //그림자
-                m_lpAnimal[i].m_goShadow = GameObject.Instantiate(EffectManager.instance.m_goObjectShadow) as GameObject;
+                m_lpAnimal[i].m_goShadow = GameObject.Instantiate(EffectManager.instance.m_goObjectShadow);
 
                 // New animals always start at STEP2, so the shadow scale below is always 3 here.
                 m_lpAnimal[i].m_eNowStep = ANIMALSTEP.STEP2;
@@ -232,9 +232,6 @@ public class AnimalManager : MonoBehaviour
     //기본 동물 생성
     public void InitAnimal(List<AnimalInfoData> lpData)
     {
-        // Unused here; breed and step come from the saved data instead.
-        AnimalManager.ANIMALTYPE eCreateType = AnimalManager.ANIMALTYPE.TYPE1;
-
         //동물 리스트 생성
         if (m_lpAnimal == null)
         {
@@ -257,7 +254,7 @@ public class AnimalManager : MonoBehaviour
                 m_lpAnimal[i].transform.localPosition = Vector3.zero;
 
                 //생성
-                m_lpAnimal[i].m_goChild = (GameObject)Instantiate(Resources.Load(GetResourcesFilsName(lpData[i])));
+                m_lpAnimal[i].m_goChild = (GameObject)Instantiate(Resources.Load(GetResourcesFileName(lpData[i])));
 
 
                 // Step and type must be copied before GetNowType is used for the model name below.
@@ -311,7 +308,7 @@ public class AnimalManager : MonoBehaviour
                         m_lpAnimal[i].SetState(ANIMALSTATE.DIE);
                     }
                 //그림자
-                m_lpAnimal[i].m_goShadow = GameObject.Instantiate(EffectManager.instance.m_goObjectShadow) as GameObject;
+                m_lpAnimal[i].m_goShadow = GameObject.Instantiate(EffectManager.instance.m_goObjectShadow);
 
                 // Same step-to-scale table as the starting herd, here driven by the saved step.
                 switch (m_lpAnimal[i].m_eNowStep)
@@ -373,16 +370,14 @@ public class AnimalManager : MonoBehaviour
             return;
         }
 
-        // The new animal's index is the count before Add, so nAniamalCount always points at the
+        // The new animal's index is the count before Add, so nAnimalIndex always points at the
         // appended entry.
-        int nAniamalCount = m_lpAnimal.Count;
+        int nAnimalIndex = m_lpAnimal.Count;
 
         //생성
-        AnimalManager.ANIMALTYPE eCreateType2 = eCreateType;
-
         m_lpAnimal.Add(((GameObject)Instantiate(Resources.Load("Animal/AnimalInfo"))).GetComponent<AnimalInfo>());
 
-        if (null == m_lpAnimal[nAniamalCount])
+        if (null == m_lpAnimal[nAnimalIndex])
         {
             Debug.Log("m_pAnimalTest : Null");
             return;
@@ -392,9 +387,9 @@ public class AnimalManager : MonoBehaviour
 
         // For example, a 5th animal with m_nAddCount = 2 is named "AnimalInfo4_2Add". The "Add"
         // suffix keeps it from matching names made at start-up.
-        m_lpAnimal[nAniamalCount].name = "AnimalInfo" + nAniamalCount + "_" + m_nAddCount + "Add";
-        m_lpAnimal[nAniamalCount].transform.parent = m_goThis.transform;
-        m_lpAnimal[nAniamalCount].transform.localPosition = Vector3.zero;
+        m_lpAnimal[nAnimalIndex].name = "AnimalInfo" + nAnimalIndex + "_" + m_nAddCount + "Add";
+        m_lpAnimal[nAnimalIndex].transform.parent = m_goThis.transform;
+        m_lpAnimal[nAnimalIndex].transform.localPosition = Vector3.zero;
 
         //생성
         if (null != StageInfoManager.instance)
@@ -407,40 +402,40 @@ public class AnimalManager : MonoBehaviour
                 case StageInfoManager.STAGELEVEL.STAGELEVEL1:
                     if (eCreateType == ANIMALTYPE.TYPE1 || eCreateType == ANIMALTYPE.TYPE5)
                     {
-                        m_lpAnimal[nAniamalCount].m_goChild = (GameObject)Instantiate(Resources.Load("Animal/Stage1/Step2_1"));
+                        m_lpAnimal[nAnimalIndex].m_goChild = (GameObject)Instantiate(Resources.Load("Animal/Stage1/Step2_1"));
                     }
                     else if (eCreateType == ANIMALTYPE.TYPE2)
                     {
-                        m_lpAnimal[nAniamalCount].m_goChild = (GameObject)Instantiate(Resources.Load("Animal/Stage1/Step2_2"));
+                        m_lpAnimal[nAnimalIndex].m_goChild = (GameObject)Instantiate(Resources.Load("Animal/Stage1/Step2_2"));
                     }
                     else if (eCreateType == ANIMALTYPE.TYPE3 || eCreateType == ANIMALTYPE.TYPE4)
                     {
-                        m_lpAnimal[nAniamalCount].m_goChild = (GameObject)Instantiate(Resources.Load("Animal/Stage1/Step2_3"));
+                        m_lpAnimal[nAnimalIndex].m_goChild = (GameObject)Instantiate(Resources.Load("Animal/Stage1/Step2_3"));
                     }
 
-                    m_lpAnimal[nAniamalCount].SetAnimalType(eCreateType2);
+                    m_lpAnimal[nAnimalIndex].SetAnimalType(eCreateType);
                     break;
                 case StageInfoManager.STAGELEVEL.STAGELEVEL2:
                     if (eCreateType == ANIMALTYPE.TYPE1 || eCreateType == ANIMALTYPE.TYPE3)
                     {
-                        m_lpAnimal[nAniamalCount].m_goChild = (GameObject)Instantiate(Resources.Load("Animal/Stage2/Step2_1"));
+                        m_lpAnimal[nAnimalIndex].m_goChild = (GameObject)Instantiate(Resources.Load("Animal/Stage2/Step2_1"));
                     }
                     else if (eCreateType == ANIMALTYPE.TYPE2 || eCreateType == ANIMALTYPE.TYPE4 || eCreateType == ANIMALTYPE.TYPE5)
                     {
-                        m_lpAnimal[nAniamalCount].m_goChild = (GameObject)Instantiate(Resources.Load("Animal/Stage2/Step2_2"));
+                        m_lpAnimal[nAnimalIndex].m_goChild = (GameObject)Instantiate(Resources.Load("Animal/Stage2/Step2_2"));
                     }
-                    m_lpAnimal[nAniamalCount].SetAnimalType(eCreateType2);
+                    m_lpAnimal[nAnimalIndex].SetAnimalType(eCreateType);
                     break;
             }
         }
 
-        if (null == m_lpAnimal[nAniamalCount].m_goChild)
+        if (null == m_lpAnimal[nAnimalIndex].m_goChild)
         {
             Debug.Log("m_pAnimalTest.m_goChild : Null");
             // A breed with no model for this stage is not bought: the holder goes and no coins
             // are taken.
-            Destroy(m_lpAnimal[nAniamalCount].gameObject);
-            m_lpAnimal.RemoveAt(nAniamalCount);
+            Destroy(m_lpAnimal[nAnimalIndex].gameObject);
+            m_lpAnimal.RemoveAt(nAnimalIndex);
             return;
         }
 
@@ -448,36 +443,36 @@ public class AnimalManager : MonoBehaviour
         PlayerManager.instance.SetPoint(-m_nBuyAnimalPrice);
 
         //이름설정
-        m_lpAnimal[nAniamalCount].m_goChild.name = m_lpAnimal[nAniamalCount].GetNowType().ToString();
-        m_lpAnimal[nAniamalCount].m_goChild.transform.parent = m_lpAnimal[nAniamalCount].transform;
+        m_lpAnimal[nAnimalIndex].m_goChild.name = m_lpAnimal[nAnimalIndex].GetNowType().ToString();
+        m_lpAnimal[nAnimalIndex].m_goChild.transform.parent = m_lpAnimal[nAnimalIndex].transform;
 
         //위치 설정
-        m_lpAnimal[nAniamalCount].m_goChild.transform.localPosition = new Vector3(UnityEngine.Random.Range(0f, -7f), 0, UnityEngine.Random.Range(15f, 22f));
+        m_lpAnimal[nAnimalIndex].m_goChild.transform.localPosition = new Vector3(UnityEngine.Random.Range(0f, -7f), 0, UnityEngine.Random.Range(15f, 22f));
 
         //rotation설정
-        float fRoatation = UnityEngine.Random.Range(0f, 360f);
+        float fRotation = UnityEngine.Random.Range(0f, 360f);
 
         //Effect
-        GameObject goEffect1 = GameObject.Instantiate(EffectManager.instance.GetEffectType(EffectManager.EFFECTTYPE.ANIMALARRAGEMENT));
-        goEffect1.transform.parent = m_lpAnimal[nAniamalCount].m_goChild.transform;
-        goEffect1.transform.localPosition = new Vector3(0, 0.1f, 0);
+        GameObject goEffect = GameObject.Instantiate(EffectManager.instance.GetEffectType(EffectManager.EFFECTTYPE.ANIMALARRAGEMENT));
+        goEffect.transform.parent = m_lpAnimal[nAnimalIndex].m_goChild.transform;
+        goEffect.transform.localPosition = new Vector3(0, 0.1f, 0);
 
         // The placement effect removes itself after 3 seconds.
-        Destroy(goEffect1, 3);
+        Destroy(goEffect, 3);
 
-        m_lpAnimal[nAniamalCount].m_goChild.transform.localEulerAngles = new Vector3(0, fRoatation, 0);
+        m_lpAnimal[nAnimalIndex].m_goChild.transform.localEulerAngles = new Vector3(0, fRotation, 0);
 
         //동물 제거 단계 강제 설정
-        m_lpAnimal[nAniamalCount].m_eDisposeState = AnimalInfo.DISPOSESTATE.MADE;
+        m_lpAnimal[nAnimalIndex].m_eDisposeState = AnimalInfo.DISPOSESTATE.MADE;
 
         //생성시간
-        m_lpAnimal[nAniamalCount].m_dCreateDate = System.DateTime.Now;
+        m_lpAnimal[nAnimalIndex].m_dCreateDate = System.DateTime.Now;
 
 
         // Purchased animals also always start at STEP2.
-        m_lpAnimal[nAniamalCount].m_eNowStep = ANIMALSTEP.STEP2;
+        m_lpAnimal[nAnimalIndex].m_eNowStep = ANIMALSTEP.STEP2;
 
-        switch (m_lpAnimal[nAniamalCount].m_eNowStep)
+        switch (m_lpAnimal[nAnimalIndex].m_eNowStep)
         {
             case ANIMALSTEP.STEP1:
                 m_fShadowScale = 3f;
@@ -498,14 +493,14 @@ public class AnimalManager : MonoBehaviour
 
 
         //그림자 생성
-        m_lpAnimal[nAniamalCount].m_goShadow = GameObject.Instantiate(EffectManager.instance.m_goObjectShadow) as GameObject;
-        m_lpAnimal[nAniamalCount].m_goShadow.transform.parent = m_lpAnimal[nAniamalCount].m_goChild.transform;
-        m_lpAnimal[nAniamalCount].m_goShadow.transform.localPosition = new Vector3(0.1f, 0.1f, 0.4f);
-        m_lpAnimal[nAniamalCount].m_goShadow.transform.localScale = Vector3.one * m_fShadowScale;
+        m_lpAnimal[nAnimalIndex].m_goShadow = GameObject.Instantiate(EffectManager.instance.m_goObjectShadow);
+        m_lpAnimal[nAnimalIndex].m_goShadow.transform.parent = m_lpAnimal[nAnimalIndex].m_goChild.transform;
+        m_lpAnimal[nAnimalIndex].m_goShadow.transform.localPosition = new Vector3(0.1f, 0.1f, 0.4f);
+        m_lpAnimal[nAnimalIndex].m_goShadow.transform.localScale = Vector3.one * m_fShadowScale;
 
 
         //옵션창 및 UI 생성 및 제거 부분
-        m_lpAnimal[nAniamalCount].InitObjectDisposeUI();
+        m_lpAnimal[nAnimalIndex].InitObjectDisposeUI();
 
         // Closes or refreshes the store list after a purchase, when the store UI exists.
         if (null != StoreTempUI.instance)
@@ -517,11 +512,11 @@ public class AnimalManager : MonoBehaviour
         GameObject pObjectInfoDia = (GameObject)Instantiate(Resources.Load("Prefabs/AnimalInfoButton"));
 
         // The info button shares the animal's name, so clicks can be matched back by name.
-        pObjectInfoDia.name = m_lpAnimal[nAniamalCount].name;
+        pObjectInfoDia.name = m_lpAnimal[nAnimalIndex].name;
 
-        m_lpAnimal[nAniamalCount].m_pInfoIcon = pObjectInfoDia.GetComponent<DisposeUI>();
+        m_lpAnimal[nAnimalIndex].m_pInfoIcon = pObjectInfoDia.GetComponent<DisposeUI>();
         // Starts hidden until the animal's UI turns it on.
-        m_lpAnimal[nAniamalCount].m_pInfoIcon.gameObject.SetActive(false);
+        m_lpAnimal[nAnimalIndex].m_pInfoIcon.gameObject.SetActive(false);
     }
 
     //동물 제거하기
@@ -576,17 +571,17 @@ public class AnimalManager : MonoBehaviour
     public void AddLastAnimalMove(Vector3 v)
     {
         // Throws on an empty list. It is meant to move the animal AddAnimal just appended.
-        int nAniamalCount = m_lpAnimal.Count-1;
+        int nAnimalIndex = m_lpAnimal.Count-1;
 
-        m_lpAnimal[nAniamalCount].m_goChild.transform.position = v;
+        m_lpAnimal[nAnimalIndex].m_goChild.transform.position = v;
     }
 
     //마지막 동물 데이터 가져오기
-   public AnimalInfo AddLastNaimalInfo()
+   public AnimalInfo AddLastAnimalInfo()
     {
-        int nAniamalCount = m_lpAnimal.Count-1;
+        int nAnimalIndex = m_lpAnimal.Count-1;
 
-        return m_lpAnimal[nAniamalCount];
+        return m_lpAnimal[nAnimalIndex];
     }
 
     //동물 데이터 받아오기
@@ -731,7 +726,7 @@ public class AnimalManager : MonoBehaviour
     /// "Animal/Stage1/Step1" for STEP1, for unmatched breeds, and when there is no stage manager,
     /// even in stage 2.
     /// </summary>
-    private string GetResourcesFilsName(AnimalInfoData pData)
+    private string GetResourcesFileName(AnimalInfoData pData)
     {
         string sName = "Animal/Stage1/Step1";
 
@@ -910,10 +905,10 @@ public class AnimalManager : MonoBehaviour
                                 case ANIMALSTEP.STEP2:
                                 case ANIMALSTEP.STEP3:
                                 case ANIMALSTEP.STEP4:
-                                    // Coin = value[step] × the multiplier picked by upgrade slot
-                                    // 2, truncated to int. For example, a STEP3 animal reads
+                                    // Coin = value[step] × the multiplier of the COINMULTIPLY
+                                    // level, truncated to int. For example, a STEP3 animal reads
                                     // value[2]; with value 10 and multiplier 1.5 it pays 15.
-                                    nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[2]].m_nValue);
+                                    nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[(int)UpgradeManager.UPGRADETYPE.COINMULTIPLY]].m_nValue);
                                     break;
                                 case ANIMALSTEP.STEP5:
                                     if (m_lpAnimal[i].m_eNowType == ANIMALTYPE.TYPE1)
@@ -921,19 +916,19 @@ public class AnimalManager : MonoBehaviour
                                         // Adult payout index depends on breed: TYPE1 reads
                                         // value[4], TYPE2..TYPE4 read value[5], and TYPE5..TYPE7
                                         // read value[6].
-                                        nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[2]].m_nValue);
+                                        nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[(int)UpgradeManager.UPGRADETYPE.COINMULTIPLY]].m_nValue);
                                     }
                                     else if (m_lpAnimal[i].m_eNowType == ANIMALTYPE.TYPE2||
                                         m_lpAnimal[i].m_eNowType == ANIMALTYPE.TYPE3 ||
                                         m_lpAnimal[i].m_eNowType == ANIMALTYPE.TYPE4)
                                     {
-                                         nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep + 1] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[2]].m_nValue);
+                                         nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep + 1] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[(int)UpgradeManager.UPGRADETYPE.COINMULTIPLY]].m_nValue);
                                     }
                                     else if(m_lpAnimal[i].m_eNowType == ANIMALTYPE.TYPE5 ||
                                         m_lpAnimal[i].m_eNowType == ANIMALTYPE.TYPE6 ||
                                         m_lpAnimal[i].m_eNowType == ANIMALTYPE.TYPE7)
                                     {
-                                        nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep + 2] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[2]].m_nValue);
+                                        nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep + 2] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[(int)UpgradeManager.UPGRADETYPE.COINMULTIPLY]].m_nValue);
                                     }
                                     break;
                             }
@@ -946,12 +941,12 @@ public class AnimalManager : MonoBehaviour
                                 case ANIMALSTEP.STEP2:
                                 case ANIMALSTEP.STEP3:
                                 case ANIMALSTEP.STEP4:
-                                    nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[2]].m_nValue);
+                                    nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[(int)UpgradeManager.UPGRADETYPE.COINMULTIPLY]].m_nValue);
                                     break;
                                 case ANIMALSTEP.STEP5:
                                         // In stage 2 the index is 4 + (int)type. For example,
                                         // TYPE3 (2) reads value[6] and TYPE7 (6) reads value[10].
-                                        nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep + (int)m_lpAnimal[i].m_eNowType] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[2]].m_nValue);
+                                        nAddCoin = (int)(m_anGetPlayCoinValue[(int)m_lpAnimal[i].m_eNowStep + (int)m_lpAnimal[i].m_eNowType] * UpgradeManager.instance.m_pCoinMultiply[UpgradeManager.instance.m_anUpgrade[(int)UpgradeManager.UPGRADETYPE.COINMULTIPLY]].m_nValue);
                                     break;
                             }
                         }
@@ -1000,9 +995,9 @@ public class AnimalManager : MonoBehaviour
 
         for (int i = 0; i < m_lpAnimal.Count; i++)
         {
-            // Positions come from the farm size chosen by upgrade slot 0: a random point between
-            // its two corner limits, with y kept at 0.
-            m_lpAnimal[i].m_goChild.transform.localPosition = new Vector3(UnityEngine.Random.Range(UpgradeManager.instance.m_pFarmInfo[UpgradeManager.instance.m_anUpgrade[0]].m_vLimitValue[0].x, UpgradeManager.instance.m_pFarmInfo[UpgradeManager.instance.m_anUpgrade[0]].m_vLimitValue[1].x), 0, UnityEngine.Random.Range(UpgradeManager.instance.m_pFarmInfo[UpgradeManager.instance.m_anUpgrade[0]].m_vLimitValue[0].z, UpgradeManager.instance.m_pFarmInfo[UpgradeManager.instance.m_anUpgrade[0]].m_vLimitValue[1].z));
+            // Positions come from the farm size chosen by the PASTURE level: a random point
+            // between its two corner limits, with y kept at 0.
+            m_lpAnimal[i].m_goChild.transform.localPosition = new Vector3(UnityEngine.Random.Range(UpgradeManager.instance.m_pFarmInfo[UpgradeManager.instance.m_anUpgrade[(int)UpgradeManager.UPGRADETYPE.PASTURE]].m_vLimitValue[0].x, UpgradeManager.instance.m_pFarmInfo[UpgradeManager.instance.m_anUpgrade[(int)UpgradeManager.UPGRADETYPE.PASTURE]].m_vLimitValue[1].x), 0, UnityEngine.Random.Range(UpgradeManager.instance.m_pFarmInfo[UpgradeManager.instance.m_anUpgrade[(int)UpgradeManager.UPGRADETYPE.PASTURE]].m_vLimitValue[0].z, UpgradeManager.instance.m_pFarmInfo[UpgradeManager.instance.m_anUpgrade[(int)UpgradeManager.UPGRADETYPE.PASTURE]].m_vLimitValue[1].z));
         }
     }
 
@@ -1026,9 +1021,9 @@ public class AnimalManager : MonoBehaviour
         }
     }
 
-    public void AnimalInfoBuutonClick(string sName)
+    public void AnimalInfoButtonClick(string sName)
     {
-        Debug.Log("AnimalInfoBuutonClick Name : " + sName);
+        Debug.Log("AnimalInfoButtonClick Name : " + sName);
 
         if (m_lpAnimal == null)
         {

@@ -7,6 +7,6 @@ public class DisposeUI : MonoBehaviour
 {
     void OnClick()
     {
-        AnimalManager.instance.AnimalInfoBuutonClick(name);
+        AnimalManager.instance.AnimalInfoButtonClick(name);
     }
 }
