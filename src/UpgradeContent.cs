@@ -46,25 +46,25 @@ public class UpgradeContent : MonoBehaviour {
 		
 		// The index must follow the UPGRADETYPE order; unknown indexes get an empty table and show
 		// as maxed.
-		switch(m_nArray)
+		switch((UpgradeManager.UPGRADETYPE)m_nArray)
 		{
-			case 0:
+			case UpgradeManager.UPGRADETYPE.PASTURE:
 				upArray	= UpgradeManager.instance.m_pPasture;
 				break;
 				//-------------------------------
-			case 1:
+			case UpgradeManager.UPGRADETYPE.COINTIME:
 				upArray	= UpgradeManager.instance.m_pCoinTime;
 				break;
 				//-------------------------------
-			case 2:
+			case UpgradeManager.UPGRADETYPE.COINMULTIPLY:
 				upArray	= UpgradeManager.instance.m_pCoinMultiply;
 				break;
 				//-------------------------------
-			case 3:
+			case UpgradeManager.UPGRADETYPE.ATTACKCLICK:
 				upArray	= UpgradeManager.instance.m_pAttackClick;
 				break;
 				//-------------------------------
-			case 4:
+			case UpgradeManager.UPGRADETYPE.ATTACKTIME:
 				upArray	= UpgradeManager.instance.m_pAttackTime;
 				break;
 				//-------------------------------
