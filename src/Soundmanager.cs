@@ -54,8 +54,8 @@ public class Soundmanager : MonoBehaviour
 
   public AudioSource                       m_pBGMSound;
 
-  private EFFECTSOUND                      m_eChgeckSoundIndex      = EFFECTSOUND.LAST;
-  private ATTACKSOUND                      m_eChgeckSoundIndexAttack = ATTACKSOUND.LAST;
+  private EFFECTSOUND                      m_eCheckSoundIndex      = EFFECTSOUND.LAST;
+  private ATTACKSOUND                      m_eCheckSoundIndexAttack = ATTACKSOUND.LAST;
 
   public UnityAdsHelper                    m_pAds;
 
@@ -161,13 +161,13 @@ public class Soundmanager : MonoBehaviour
   /// </summary>
   void SoundCheck()
   {
-    m_eChgeckSoundIndexAttack = (ATTACKSOUND)(m_eChgeckSoundIndexAttack + 1);
-    if(m_eChgeckSoundIndexAttack >= ATTACKSOUND.LAST)
+    m_eCheckSoundIndexAttack = (ATTACKSOUND)(m_eCheckSoundIndexAttack + 1);
+    if(m_eCheckSoundIndexAttack >= ATTACKSOUND.LAST)
     {
-      m_eChgeckSoundIndexAttack = ATTACKSOUND.PLAY;
+      m_eCheckSoundIndexAttack = ATTACKSOUND.PLAY;
     }
 
-    m_pAttackSound.PlayOneShot(m_pAttackSoundClip[(int)m_eChgeckSoundIndexAttack]);
+    m_pAttackSound.PlayOneShot(m_pAttackSoundClip[(int)m_eCheckSoundIndexAttack]);
   }
   
   //---------------------------- EFFECT Sound ------------------------
