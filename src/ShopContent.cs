@@ -120,13 +120,13 @@ public class ShopContent : MonoBehaviour
   /// <summary>
   /// Locked rows ignore presses entirely. A purchase happens on release.
   /// </summary>
-  void OnPress(bool bFalg)
+  void OnPress(bool bFlag)
   {
 	  if(SELLTYPE.NOTSELL == m_eSellType) return ;
 
-	  m_bPressCheck = bFalg;
+	  m_bPressCheck = bFlag;
 
-    if(false == bFalg)
+    if(false == bFlag)
 	  {
 		  m_fUpYPos = transform.position.y;
 		  // Only an exact tap buys. Any vertical movement between press and release, such as
