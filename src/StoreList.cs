@@ -56,9 +56,9 @@ public class StoreListMenu : MonoBehaviour {
 		if(0 < m_pCategoryCount.Length)
 		{
 			//Menu Size : Category + Content Size;
-			float		nManualHeight	= m_pBasicMenu.m_uspCategoryBG.localSize.y * m_pCategoryCount.Length;
-			nManualHeight		+= m_udsvContent.gameObject.GetComponent<StoreContent>().m_uspBG.localSize.y;
-			if(uir.manualHeight <= nManualHeight)
+			float		fManualHeight	= m_pBasicMenu.m_uspCategoryBG.localSize.y * m_pCategoryCount.Length;
+			fManualHeight		+= m_udsvContent.gameObject.GetComponent<StoreContent>().m_uspBG.localSize.y;
+			if(uir.manualHeight <= fManualHeight)
 			{
 				Debug.LogError("Menu Height Error");
 				m_pBasicMenu.gameObject.SetActive(false);
