@@ -177,11 +177,11 @@ public class XpCoinEffect : MonoBehaviour {
 		UIRoot	uir		= GameObject.Find("UI_Root").GetComponent<UIRoot>();
 		// Scales screen pixels to the UI root's fixed height, e.g. 720 manual height on a 1440
 		// pixel screen gives 0.5.
-		float	fRatio	= (float)uir.manualHeight / (float)Screen.height;
+		float	fRatio	= (float)uir.manualHeight / Screen.height;
 		
 		// Shifts the viewport point off centre by fixed offsets before scaling; the results are
 		// then treated as a viewport point of the UI camera.
-		vec				= new Vector3(vec.x * 1f - 0.52f, vec.y * 1f - 0.43f) * fRatio;
+		vec				= new Vector3(vec.x - 0.52f, vec.y - 0.43f) * fRatio;
 		vec.z			= 0;
 		
 			
