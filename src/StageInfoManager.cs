@@ -152,7 +152,7 @@ public class StageInfoManager : MonoBehaviour
 
     // This must run before the new count is written. It reads the previous count to know how many
     // indexed groups to delete.
-    ResetRegeditDate();
+    ResetPrefsData();
 
     // This is set even when the animal list is null or empty. A stage saved with no animals then
     // loads as an empty list rather than going through first-run initialisation.
@@ -286,7 +286,7 @@ public class StageInfoManager : MonoBehaviour
   /// <summary>
   /// Deletes the count key and every per-animal key up to the count that was last saved.
   /// </summary>
-  private void ResetRegeditDate()
+  private void ResetPrefsData()
   {
     string spara = m_eStageLevelType.ToString() + m_sAnimaCountName;
      
