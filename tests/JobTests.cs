@@ -6,14 +6,14 @@ using Xunit;
 using static AnimalManager;
 
 /// <summary>
-/// One test a job of shared/JOBS.md, from the example's scene.
+/// One test a job that the game offers, from the example's scene.
 /// </summary>
 public class JobTests : SceneTest
 {
     [Theory]
     [InlineData("PlayStage1", "Animal/Stage1/Step2_1")]
     [InlineData("PlayStage2", "Animal/Stage2/Step2_1")]
-    public void Job01_FirstRunBuildsTheStartingHerd(string sLevel, string sModel)
+    public void FirstRunBuildsTheStartingHerd(string sLevel, string sModel)
     {
         Start(sLevel);
 
@@ -29,7 +29,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job01_ASecondStageAfterTheFirstLoadsAndSavesAsItself()
+    public void ASecondStageAfterTheFirstLoadsAndSavesAsItself()
     {
         Start();
         Start("PlayStage2");
@@ -44,7 +44,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job02_QuitSavesTheHerdAndTheNextStartRestoresIt()
+    public void QuitSavesTheHerdAndTheNextStartRestoresIt()
     {
         Start();
         AnimalInfo p = Herd[1];
@@ -73,7 +73,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job03_ShopListShowsTheStageRows()
+    public void ShopListShowsTheStageRows()
     {
         Start();
         Tap("ShopButton");
@@ -99,7 +99,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job04_BuyingARowAddsThatAnimal()
+    public void BuyingARowAddsThatAnimal()
     {
         Start();
         Tap("StoreButton");
@@ -138,7 +138,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job05_PlaceOrCancelTheNewAnimal()
+    public void PlaceOrCancelTheNewAnimal()
     {
         Start();
         Buy("001");
@@ -166,7 +166,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job06_SellingAnAnimalPaysAndRemovesIt()
+    public void SellingAnAnimalPaysAndRemovesIt()
     {
         Start();
         Buy("001");
@@ -185,7 +185,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job07_InfoButtonOpensAndClosesThePopup()
+    public void InfoButtonOpensAndClosesThePopup()
     {
         Start();
         Buy("001");
@@ -207,7 +207,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job08_TheHerdEarnsEveryCoinTime()
+    public void TheHerdEarnsEveryCoinTime()
     {
         Start();
         FarmScene.Run(9);
@@ -219,7 +219,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job09_FloatingNumbersRiseAndGo()
+    public void FloatingNumbersRiseAndGo()
     {
         Start();
         XpCoinEffect.instance.SetEffect(XpCoinEffect.EFFECTTYPE.COINPLUS, 5, Vector3.zero);
@@ -248,7 +248,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job10_BuyingAnUpgradeRaisesAndSavesItsLevel()
+    public void BuyingAnUpgradeRaisesAndSavesItsLevel()
     {
         Start();
         Tap("UpgradeButton");
@@ -270,7 +270,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job11_StoreMenuExpandsTheTappedCategory()
+    public void StoreMenuExpandsTheTappedCategory()
     {
         Start();
         Tap("StoreButton");
@@ -290,7 +290,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job12_StoreButtonTogglesTheStoreList()
+    public void StoreButtonTogglesTheStoreList()
     {
         Start();
         GameObject goList = MainGUI.instance.m_goStoreList;
@@ -309,7 +309,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job13_AFinishedAdRewardsCoinsAndExperience()
+    public void AFinishedAdRewardsCoinsAndExperience()
     {
         Start();
         PopupManager.instance.SetPopupType(PopupManager.POPUPTYPE.COINCHECK);
@@ -323,7 +323,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job14_SoundsPlayTheirClips()
+    public void SoundsPlayTheirClips()
     {
         Start();
 
@@ -341,7 +341,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void Job15_VisitorsStartHidden()
+    public void VisitorsStartHidden()
     {
         Start();
         Assert.All(VisitorManager.instance.m_goVisitor, go => Assert.False(go.activeSelf));
